@@ -113,10 +113,10 @@ public class FakePhysicsActor : MonoBehaviour {
     }
 
     private IEnumerator InteractRoutine() {
+        m_resumeAfterInterruption = false;
         m_animator.SetTrigger("Interact");
 
-        // m_resumeAfterInterruption is never reset, so only the first interaction waits for its
-        // animation; later ones pass straight through.
+        // Each interaction waits for its own animation to finish.
         while (!m_resumeAfterInterruption) {
             yield return new WaitForEndOfFrame();
         }
@@ -124,8 +124,7 @@ public class FakePhysicsActor : MonoBehaviour {
 
     private void DoFakeMotion(Vector2 velocity) {
         transform.position += (Vector3)velocity * Time.deltaTime;
-        // Only downward travel adds, since walking has a zero y velocity; the total is never
-        // reset.
+        // Only downward travel adds, since walking has a zero y velocity; it is reset on ground.
         m_traveledDistanceY += -velocity.y * Time.deltaTime;
     }
 
@@ -185,7 +184,7 @@ public class FakePhysicsActor : MonoBehaviour {
                 if (hit.collider.gameObject.layer == LayerMask.NameToLayer(LayerNameVendor.c_groundLayer)) {
                     grounded = true;
 
-                    // Landing after a total fall over 0.5 units kills; with the default fall speed
+                    // Landing after a fall over 0.5 units kills; with the default fall speed
                     // of 3 that is about 0.17 seconds of falling. Every ray that hits calls Die,
                     // so it can run more than once in a frame.
                     if (m_traveledDistanceY > 0.5f) {
@@ -194,6 +193,7 @@ public class FakePhysicsActor : MonoBehaviour {
                 }
             }
         }
+        if (grounded) m_traveledDistanceY = 0;
 
         return grounded;
     }
