@@ -61,26 +61,26 @@ public static class Program {
     private static void Level() {
         Stage();
         Actor("Actor1", 0, 0, KeyCode.Alpha1);
-        Floor(-1, 13, 0);
-        Floor(13, 15, -0.3f);
-        Floor(15, 40, -0.6f);
-        Lever<SimpleTrigger>("Lever", 3, 0, Spikes("Spikes", 5, 0, false));
-        Zone(7, 0, SpeedModObject.EModType.ConstBoosted);
-        Zone(11, 0, SpeedModObject.EModType.None);
-        Exit(20, -0.6f);
+        Floor(-1, 9, 0);
+        Floor(9, 10.5f, -0.3f);
+        Floor(10.5f, 40, -0.6f);
+        Lever<SimpleTrigger>("Lever", 2, 0, Spikes("Spikes", 3.5f, 0, false));
+        Zone(4.5f, 0, SpeedModObject.EModType.ConstBoosted);
+        Zone(8, 0, SpeedModObject.EModType.None);
+        Exit(12, -0.6f);
 
         Actor("Actor2", 0, -3, KeyCode.Alpha2);
-        Floor(-1, 12, -3);
-        Floor(12, 13, -4);
-        Floor(13, 40, -3);
+        Floor(-1, 10, -3);
+        Floor(10, 11, -4);
+        Floor(11, 40, -3);
         var spikes = Spikes("Repeating spikes", 6, -3, false);
         var repeating = spikes.gameObject.AddComponent<RepeatingSpikes>().Set("m_interval", 1.5f).Set("m_trigger", spikes);
         var lever = Lever<TimeoutTrigger>("Timed lever", 2, -3, repeating, spikes);
         lever.Set("m_indicator", lever.gameObject.AddComponent<Image>());
         lever.GetComponent<Animator>().AddClip("Switch", 0.5f, "OnPullAnimFinished");
         lever.GetComponent<Animator>().AddClip("SwitchBack", 0.5f, null);
-        Block(9, -3, 12.5f, -4);
-        Exit(16, -3);
+        Block(8.5f, -3, 10.5f, -4);
+        Exit(12.5f, -3);
     }
 
     /// <summary>
