@@ -108,7 +108,7 @@ namespace UnityEngine {
                 info?.Invoke(target, null);
             }
             catch (TargetInvocationException e) {
-                Print($"error: {e.InnerException}");
+                Print($"error: {e.InnerException.GetType().Name}: {e.InnerException.Message}");
             }
         }
 
@@ -204,7 +204,7 @@ namespace UnityEngine {
             }
             catch (Exception e) {
                 c.m_done = true;
-                Print($"error: {e}");
+                Print($"error: {e.GetType().Name}: {e.Message}");
                 return;
             }
             c.m_wait = c.m_routine.Current;
