@@ -23,8 +23,8 @@ public class MovableObject : SimpleTrap {
         while (true) {
             transform.position += Vector3.right * speed * Time.deltaTime;
 
-            // A position that overshoots the 0.01 tolerance keeps the block moving right forever.
-            if (Mathf.Abs(m_targetPosition.position.x - transform.position.x) < 0.01f) {
+            // The block moves right, so a step past the target lands it too.
+            if (m_targetPosition.position.x - transform.position.x < 0.01f) {
                 StartCoroutine(StartLandingRoutine(0.15f));
                 yield break;
             }

@@ -71,6 +71,20 @@ public class LevelTests : SceneTest {
     }
 
     [Fact]
+    public void ABlockWhoseStepOutrunsTheToleranceStillLandsOnItsTarget() {
+        MovableObject block = null;
+        Load(() => {
+            Program.Floor(-1, 3, 0);
+            Program.Floor(3, 4, -1);
+            Program.Actor("Actor", 0, 0, KeyCode.Alpha1).Set("m_speed", 2f);
+            block = Program.Block(1.75f, 0, 3.5f, -1);
+        });
+        Run(2);
+        Assert.Equal(3.5, block.transform.position.x, 0.01);
+        Assert.Equal(-0.5, block.transform.position.y, 0.01);
+    }
+
+    [Fact]
     public void SuccessPanelShowsASecondAfterEveryActorHasFinished() {
         LoadExample(1);
         // Actor2, the last to its exit, reaches it at about 6.55.
