@@ -25,6 +25,7 @@ public class CameraController : MonoBehaviour {
 
             if (shake <= 0) {
                 shake = 0;
+                transform.position = new Vector3(targetPos.x, targetPos.y, transform.position.z);
             }
         }
     }

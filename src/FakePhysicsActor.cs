@@ -185,9 +185,9 @@ public class FakePhysicsActor : MonoBehaviour {
                     grounded = true;
 
                     // Landing after a fall over 0.5 units kills; with the default fall speed
-                    // of 3 that is about 0.17 seconds of falling. Every ray that hits calls Die,
-                    // so it can run more than once in a frame.
-                    if (m_traveledDistanceY > 0.5f) {
+                    // of 3 that is about 0.17 seconds of falling. Only the first ray that hits
+                    // calls Die.
+                    if (m_traveledDistanceY > 0.5f && !m_isDead) {
                         Die();
                     }
                 }

@@ -45,7 +45,7 @@ public class GameController : MonoBehaviour {
             return;
         }
 
-        if (Input.GetKey(KeyCode.R)) {
+        if (Input.GetKeyDown(KeyCode.R)) {
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         }
     }

@@ -23,8 +23,8 @@ public class RepeatingSpikes : SimpleTriggerListener {
 
     public override void OnTriggerEvent(bool on) {
         if (!on) {
-            // Each off event starts another routine and overwrites the handle, so only the latest
-            // one can be stopped.
+            // A running cycle is stopped first, so only one routine ever toggles the spikes.
+            if (m_spikesRoutine != null) StopCoroutine(m_spikesRoutine);
             m_spikesRoutine = StartCoroutine(RepeatSpikesRoutine());
         }
         else {

@@ -20,8 +20,6 @@ public class SimpleBubbleText : MonoBehaviour {
         float elapsed = 0;
         float normalTime = 0;
 
-        // The last step may use normalTime below 1, so the final alpha and scale can end slightly
-        // short.
         while (elapsed < time) {
             m_alphaGroup.alpha = Mathf.Lerp(0, 1, normalTime);
             m_alphaGroup.transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one + Vector3.one * 0.15f, m_scaleAnimationCurve.Evaluate(normalTime));
@@ -31,6 +29,10 @@ public class SimpleBubbleText : MonoBehaviour {
             elapsed += Time.deltaTime;
             normalTime = elapsed / time;
         }
+
+        // The loop ends before the last step reaches 1, so the final alpha and scale are set here.
+        m_alphaGroup.alpha = 1;
+        m_alphaGroup.transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one + Vector3.one * 0.15f, m_scaleAnimationCurve.Evaluate(1));
     }
 
     public void SetText(string text) {
