@@ -22,7 +22,6 @@ public class BubbleTextController : MonoBehaviour {
 
     private IEnumerator ShowBubblesRoutine() {
         while (true) {
-            SimpleBubbleText nextSpawnedBubble = null;
             float nextBubbleInterval = Random.Range(m_intervalMin, m_intervalMax);
             yield return new WaitForSeconds(nextBubbleInterval);
 
@@ -31,7 +30,7 @@ public class BubbleTextController : MonoBehaviour {
             // A dead pick is skipped, and the next bubble waits a whole new interval.
             if (m_targets[nextBubbleTargetIndex].IsDead) continue;
 
-            nextSpawnedBubble = SpawnNextBubble(m_targets[nextBubbleTargetIndex].transform);
+            var nextSpawnedBubble = SpawnNextBubble(m_targets[nextBubbleTargetIndex].transform);
 
             // Parented to the actor, so the bubble goes away if the actor is destroyed first.
             yield return new WaitForSeconds(m_bubbleLifespan);

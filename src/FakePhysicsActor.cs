@@ -143,7 +143,7 @@ public class FakePhysicsActor : MonoBehaviour {
                 }
 
                 // Only an interaction with its animation enabled pauses the actor.
-                return true && trigger.InteractAnimEnabled;
+                return trigger.InteractAnimEnabled;
             }
             if (hit.collider.gameObject.layer == LayerMask.NameToLayer(LayerNameVendor.c_trap)) {
                 SimpleTrap trap = hit.collider.GetComponent<SimpleTrap>();
